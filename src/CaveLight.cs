@@ -1,0 +1,70 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System.Linq;
+
+public class CaveLight : PostLoader {
+
+	[SerializeField]
+	Blockhandler handler;
+
+	public PlayerLight pLight;
+
+	public Color startColor = Color.white;
+	public Color endColor = Color.white;
+
+	public float lightStart = 0.5f;
+
+	private static List<FireLight> fires;
+
+	private float minY;
+	private float maxY;
+	private float playerY;
+
+
+	/// <summary>
+	/// Fires registered for the previous level are cleared first, so only this level's fires
+	/// remain.
+	/// </summary>
+	public override void PostLoad(LoadedBlock[] blocks){
+
+		if (fires != null) {
+			fires.Clear();
+		}
+
+		// Vertical range spans the first to the last block, each shifted by the same 352 units.
+		minY = blocks [0].minY + 352;
+		maxY = blocks [blocks.Length - 1].minY + 352;
+		playerY = PartyManager.GetCurrentChar ().transform.position.y;
+
+		float progress;
+		foreach (FireLight p in fires) {
+			progress = Mathf.InverseLerp(minY, maxY, p.transform.position.y + p.offset.y);
+			if (progress < lightStart){
+				p.enabled = false;
+			}
+		}
+	}
+
+	void Update (){
+		// Only the lowest height reached counts, so the shadow colour never goes back as the
+		// player climbs.
+		playerY = Mathf.Min (PartyManager.GetCurrentChar ().transform.position.y, playerY);
+		float progress = Mathf.InverseLerp(minY, maxY, playerY);
+		LightManager.ShadowColor = Color.Lerp (startColor, endColor, progress);
+
+		// The player light switches on once and stays on.
+		if (!pLight.enabled && progress >= lightStart) {
+			pLight.enabled = true;
+		}
+	}
+
+	public static void AddFire(FireLight fire){
+		if (fires == null) {
+			fires = new List<FireLight>();
+		}
+
+		fires.Add (fire);
+
+	}
+}
