@@ -9,7 +9,7 @@ public abstract class Boss : Damageable {
 	public Weaknesses weaknesses;
 	public DamageDisplay damageDisplay;
 
-	private HealthBar hBar;
+	private healthBar hBar;
 	protected Animator anim;
 
 	public virtual void Start() {

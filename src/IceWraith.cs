@@ -143,7 +143,7 @@ public class IceWraith : Enemy {
     {
         var final = base.Damage(damage, damType, sourceX);
         if (final > 0f && health > 0f) {
-            float sideDir = (transform.position.x > sourceX ? 1f : 1f);
+            float sideDir = (transform.position.x > sourceX ? 1f : -1f);
             move.KnockBack(sideDir, invinDuration, 1, false);
             state = State.Hit;
             anim.Play("Hit");

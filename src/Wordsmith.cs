@@ -232,18 +232,18 @@ public class Wordsmith : MonoBehaviour {
 		//For removing word from all characters. 
 			if (Input.GetButtonDown ("NextChar")) {
 				if (WordList.activeInHierarchy) {
-					// Only the local word lists and portraits are cleared here; progress toward
-					// the word is kept.
+					// The word comes off every unlocked character, here and in GameStatsManager;
+					// progress toward the word is kept. Slots past the unlocked ones have no list.
 					for(int i=0; i < currentCharacters.Length; i++)
 					{
-						print (GameStatsManager.RemoveEffect(i,currentWords[wordHovered].type));
+						if (currentCharacters[i].words == null) continue;
+						print (GameStatsManager.RemoveEffect(currentCharacters[i].charInt,currentWords[wordHovered].type));
 						currentCharacters[i].words.Remove(currentWords[wordHovered].type);
 						infoPanelImages[i].gameObject.SetActive(false);
 					}
 		//For removing word from one character.
 				} else if (Characters.activeInHierarchy) {
-					// Only the local list is cleared; no GameStatsManager call is made for this
-					// character here.
+					GameStatsManager.RemoveAllFromCharacter(currentCharacters[characterHovered].charInt);
 					currentCharacters[characterHovered].words.Clear();
 					CharOn();
 				}

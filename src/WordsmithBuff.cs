@@ -11,12 +11,18 @@ public abstract class WordsmithBuff : PlayerEffect {
 
 	public enum BuffType {BuffBleed, BuffDamage, BuffDR, BuffHealth, BuffKnockBack, BuffLeech}
 	public abstract int Count {get; set;}
+	private int copy;
 	/// <summary>
-	/// Count must be 1 to 3 before use, or indexing fails; Count is static, so it is shared by all
-	/// copies of a type.
+	/// Count is static, so it is shared by all copies of a type: it counts the copies attached to
+	/// the level's party, and each copy keeps its own number, so it scales the same at attach and
+	/// remove.
 	/// </summary>
 	public float Scale () {
-		return SCALE_FACTORS[Count - 1];
+		return SCALE_FACTORS[copy - 1];
+	}
+	public override void AttachEffect (CharacterClass _character) {
+		copy = ++Count;
+		base.AttachEffect(_character);
 	}
 	public abstract WordsmithBuff.BuffType GetBuffType();
 
