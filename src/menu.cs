@@ -78,7 +78,7 @@ public class menu : MonoBehaviour {
 			menuPanel.sprite = menuAnimation [(int)System.Math.Floor(timer2)];
 			// Buildings are toggled, not set, so this must run exactly once per open to stay
 			// paired with the toggle at the end of closing.
-			if (timer2 > (menuAnimation.Length - 1) && (!closing)) {
+			if (timer2 >= (menuAnimation.Length - 1) && (!closing)) {
 				opening = false;
 				buildingsToggle ();
 				buttons.SetActive (true);
@@ -91,7 +91,7 @@ public class menu : MonoBehaviour {
 			// Ceiling rounds toward the higher frame while closing; a small negative timer2 gives
 			// index 0, so the final step stays in range.
 			menuPanel.sprite = menuAnimation [(int)System.Math.Ceiling(timer2)];
-			if (timer2 < 0 && !opening) {
+			if (timer2 <= 0 && !opening) {
 				closing = false;
 				timer2 = 0;
 				buildingsToggle ();

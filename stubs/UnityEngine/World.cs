@@ -188,6 +188,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab, input and preference.</summary>
         public static void Reset()
         {
+            // Forgotten objects are gone, as in a new run: they equal null (singletons made again see none).
+            foreach (GameObject go in World.objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             World.objects.Clear();
             World.pendingDestroy.Clear();
             World.delayedDestroy.Clear();
