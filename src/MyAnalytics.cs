@@ -41,8 +41,8 @@ public class MyAnalytics : MonoBehaviour {
 			builder.SetEventCategory("Load");
 			// level must be a valid index into Overworld.Levels.
 			builder.SetEventAction(Overworld.Levels[level]);
-			// The party is packed into three digits; see GetPartyInt.
-			builder.SetCustomMetric(PARTY_METRIC, GetPartyInt(GameStatsManager.getPartyIndex()).ToString());
+			// The party is packed into three digits from a copy, as GetPartyInt sorts what it gets.
+			builder.SetCustomMetric(PARTY_METRIC, GetPartyInt((int[])GameStatsManager.getPartyIndex().Clone()).ToString());
 			googleAnalytics.LogEvent(builder);
 			return true;
 		}

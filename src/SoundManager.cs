@@ -57,9 +57,8 @@ public class SoundManager : MonoBehaviour {
 		}
 		else{
 			Debug.LogWarning ("Attempted to instantiate a second SoundManager");
-			// The duplicate is destroyed, but the lines below still run and add fresh channels to
-			// current, replacing the static arrays.
 			DestroyImmediate(gameObject);
+			return;
 		}
 		
 		// create a bgm channel
