@@ -35,9 +35,8 @@ namespace UnityEngine
     public class CanvasRenderer : Component
     {
         Color colour = Color.white;
-        float alpha = 1;
-        public void SetAlpha(float value) { alpha = value; }
-        public float GetAlpha() { return alpha; }
+        public void SetAlpha(float value) { colour.a = value; }
+        public float GetAlpha() { return colour.a; }
         public void SetColor(Color value) { colour = value; }
         public Color GetColor() { return colour; }
     }
