@@ -89,7 +89,7 @@ namespace UnityEngine
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (Transform t in copy.transform.Subtree())
-                foreach (Behaviour b in t.gameObject.components.OfType<Behaviour>()) World.Started(b);
+                foreach (Behaviour b in t.gameObject.components.OfType<Behaviour>().ToList()) World.Started(b);
             return map[original];
         }
 

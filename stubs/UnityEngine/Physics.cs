@@ -31,7 +31,8 @@ namespace UnityEngine
         public Vector3 extents { get { return size / 2; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        internal bool Overlaps(Bounds o) { return min.x < o.max.x && o.min.x < max.x && min.y < o.max.y && o.min.y < max.y; }
+        /// <summary>Closer than gap counts: colliders nearer than their two contact offsets are in contact.</summary>
+        internal bool Overlaps(Bounds o, float gap = 0) { return min.x < o.max.x + gap && o.min.x < max.x + gap && min.y < o.max.y + gap && o.min.y < max.y + gap; }
     }
 
     public struct RaycastHit2D
@@ -61,6 +62,8 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
+        /// <summary>The engine's default contact offset: boxes that touch are in contact.</summary>
+        const float ContactOffset = 0.01f;
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         static List<BoxCollider2D> Colliders()
@@ -106,7 +109,7 @@ namespace UnityEngine
                 foreach (BoxCollider2D o in all)
                 {
                     if (o == t || o.gameObject == t.gameObject || (o.isTrigger && o.GetHashCode() < t.GetHashCode())) continue;
-                    if (boxes[t].Overlaps(boxes[o])) now.Add((t, o));
+                    if (boxes[t].Overlaps(boxes[o], 2 * ContactOffset)) now.Add((t, o));
                 }
             foreach (var pair in now) Send(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Send(pair, "OnTriggerExit2D");
