@@ -106,7 +106,7 @@ public class PartyManager : MonoBehaviour
 
         // Locked characters are skipped by recursing, and the current index is always accepted, so
         // the search ends.
-        if (current.unlockedChar[index] || current.characterIndex == index) return index;
+        if (current.unlockedChar[GameStatsManager.getPartyIndex()[index]] || current.characterIndex == index) return index;
 
         return NextIndex(index + 1);
 
@@ -136,7 +136,7 @@ public class PartyManager : MonoBehaviour
             if (index < 0) index = PARTY_SIZE - 1;
         }
 
-        if (current.unlockedChar[index] || current.characterIndex == index) return index;
+        if (current.unlockedChar[GameStatsManager.getPartyIndex()[index]] || current.characterIndex == index) return index;
 
         return PrevIndex(index - 1);
     }

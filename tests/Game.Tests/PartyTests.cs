@@ -99,4 +99,21 @@ public class PartyTests : StandIn
         Host.Run(0.3f);
         Assert.Same(party[1], PartyManager.GetCurrentChar());
     }
+
+    [Fact]
+    public void SwapsAskWhetherTheHeroInASlotIsUnlockedNotTheHeroOfThatNumber()
+    {
+        Load("Overworld", () => Level.Managers());
+        GameStatsManager.setParty(new[] { 0, 3, 4 });
+        PartyManager.current.partyPrefabs = GameStatsManager.getParty();
+        GameStatsManager.SetHP(new[] { 100, 100, 100 });
+        GameStatsManager.SetCharacterState(3, true);
+        GameStatsManager.SetCharacterState(4, true);
+        PartyManager.init();
+        Load("Level1", () => Level.Build());
+        Host.Run(0.5f);
+        Tap("NextChar");
+        Host.Run(0.3f);
+        Assert.Same(PartyManager.GetParty()[1], PartyManager.GetCurrentChar());
+    }
 }
