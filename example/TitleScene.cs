@@ -79,11 +79,7 @@ public static class TitleScene
         title.optionsPanel = Make<Image>("Options", canvas.transform).gameObject;
         Scrollbar[] bars = new Scrollbar[3];
         string[] barNames = { "Master", "Effects", "Music" };
-        for (int i = 0; i < 3; i++)
-        {
-            int index = i;
-            bars[i] = Make<Scrollbar>(barNames[i], title.optionsPanel.transform);
-        }
+        for (int i = 0; i < 3; i++) bars[i] = Make<Scrollbar>(barNames[i], title.optionsPanel.transform);
         title.screenShake = Make<Toggle>("Screen Shake", title.optionsPanel.transform);
         title.screenShake.onValueChanged.AddListener(on => title.setScreenShake());
         title.allowData = Make<Toggle>("Share Data", title.optionsPanel.transform);
