@@ -40,8 +40,8 @@ namespace UnityEngine
 
         internal static void Press(string name) { nextDown.Add(name); held.Add(name); }
         internal static void Release(string name) { nextUp.Add(name); held.Remove(name); }
-        /// <summary>Called at the end of a frame: what was pressed since shows in the next frame.</summary>
-        internal static void EndFrame()
+        /// <summary>Called as a frame begins: what was pressed or released since shows in this frame.</summary>
+        internal static void BeginFrame()
         {
             down.Clear(); up.Clear();
             down.UnionWith(nextDown); up.UnionWith(nextUp);

@@ -72,9 +72,10 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Time.Advance(dt);
+            Input.BeginFrame();
             var behaviours = Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour b in behaviours)
-                if (!b.started && b.enabled && !b.destroyed) { b.started = true; b.Send("Start"); }
+                if (!b.started && b.enabled && !b.destroyed && b.owner.activeInHierarchy) { b.started = true; b.Send("Start"); }
             Physics2D.Step();
             foreach (MonoBehaviour b in Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
             {
@@ -86,7 +87,6 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours)
                 if (b.started && b.enabled && !b.destroyed && b.owner.activeInHierarchy) b.Send("LateUpdate");
             EndOfFrame();
-            Input.EndFrame();
         }
 
         internal static void EndOfFrame()

@@ -88,7 +88,9 @@ public class LootTests : StandIn
         Tap("1");
         Assert.False(hero.GetComponent<BoxCollider2D>().enabled);
         Tap("1");
-        Tap("4");
+        Host.Press("4");
+        Host.Step();
+        Host.Release("4");
         Assert.Equal(new Vector3(CameraControl.current.MaxX, 452, 0), hero.transform.position);
         Enemy foe = (Enemy)level.Tiles.Place(6, 2, Level.Foe<Enemy>("Enemy"), 0);
         Tap("5");
