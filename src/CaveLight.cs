@@ -23,13 +23,13 @@ public class CaveLight : PostLoader {
 
 
 	/// <summary>
-	/// Fires registered for the previous level are cleared first, so only this level's fires
-	/// remain.
+	/// Fires of the previous level, destroyed with it, are dropped first, so only this level's
+	/// fires remain.
 	/// </summary>
 	public override void PostLoad(LoadedBlock[] blocks){
 
 		if (fires != null) {
-			fires.Clear();
+			fires.RemoveAll(fire => fire == null);
 		}
 
 		// Vertical range spans the first to the last block, each shifted by the same 352 units.

@@ -37,7 +37,7 @@ public class WeatherTests : StandIn
     public void ACaveLevelBringsWeatherLightsTheSunAndTheBackdrop()
     {
         InputManager.blocked = true; // the intro: the camera still follows
-        GameObject hills = null; Animator tree = null; Sun sun = null; CaveLight cave = null; Blockhandler handler = null;
+        GameObject hills = null; Animator tree = null; Sun sun = null; CaveLight cave = null; Blockhandler handler = null; FireLight high = null;
         CameraControl cam = Load("Jotunheim1", () => {
             CameraControl c = OneHeroLevel.Build(new Vector3(640, 352, 0));
             Make<InputManager>("InputManager");
@@ -49,6 +49,7 @@ public class WeatherTests : StandIn
             weather.snowEmitterTemplates = Emitter("Snow");
             weather.gameObject.AddComponent<LoadRandomWeather>().rainChance = 1;
             Make<FireLight>("Torch").transform.position = new Vector3(900, -900, 0);
+            high = Make<FireLight>("High Torch");
             cave = Make<CaveLight>("CaveLight");
             cave.endColor = Color.black;
             cave.pLight = Make<PlayerLight>("PlayerLight");
@@ -79,6 +80,7 @@ public class WeatherTests : StandIn
         Assert.Equal(-640, sun.transform.localPosition.x);
         Assert.Equal(3200 - 320, hills.transform.position.x); // 1600 wraps to 320
 
+        Assert.False(high.enabled); // above lightStart: only the deep torch burns
         Assert.Equal(0.9f, Shader.globals["LightIntensity0"]);
         Assert.Equal(0f, Shader.globals["LightIntensity1"]);
         Assert.Equal(Color.white, Shader.globals["ShadowColor"]);
