@@ -189,7 +189,7 @@ namespace UnityEngine.EventSystems
             GameObject selected = eventSystem.currentSelectedGameObject;
             if (!fresh || selected == null) return false;
             Selectable next = selected.GetComponent<Selectable>()?.FindNeighbour(move);
-            if (next != null && next.IsActive() && next.IsInteractable()) eventSystem.SetSelectedGameObject(next.gameObject);
+            if (next != null && next.IsActive()) eventSystem.SetSelectedGameObject(next.gameObject);
             return true;
         }
 
