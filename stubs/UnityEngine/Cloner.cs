@@ -98,7 +98,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name);
             go.activeSelfFlag = source.activeSelfFlag;
             go.layer = source.layer;
-            go.tag = source.tag;
             map[source] = go;
             Transform st = source.transform;
             if (st is RectTransform sr) go.UseRectTransform().sizeDelta = sr.sizeDelta;

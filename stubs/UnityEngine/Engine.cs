@@ -12,34 +12,28 @@ namespace UnityEngine
         static float scale = 1;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
         public static float timeScale { get { return scale; } set { scale = value; } }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
-            realtimeSinceStartup += dt;
             deltaTime = dt * scale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
-            frameCount++;
         }
         internal static void LevelLoaded() { timeSinceLevelLoad = 0; }
-        internal static void Reset() { scale = 1; time = deltaTime = unscaledDeltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0; frameCount = 0; }
+        internal static void Reset() { scale = 1; time = deltaTime = timeSinceLevelLoad = 0; }
     }
 
     /// <summary>Buttons, keys and axes as the host sets them for the next frame.</summary>
     public static class Input
     {
-        static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+        static readonly HashSet<string> down = new HashSet<string>(), up = new HashSet<string>();
         static readonly HashSet<string> nextDown = new HashSet<string>(), nextUp = new HashSet<string>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        internal static void Press(string name) { nextDown.Add(name); held.Add(name); }
-        internal static void Release(string name) { nextUp.Add(name); held.Remove(name); }
+        internal static void Press(string name) { nextDown.Add(name); }
+        internal static void Release(string name) { nextUp.Add(name); }
         /// <summary>Called as a frame begins: what was pressed or released since shows in this frame.</summary>
         internal static void BeginFrame()
         {
@@ -47,27 +41,20 @@ namespace UnityEngine
             down.UnionWith(nextDown); up.UnionWith(nextUp);
             nextDown.Clear(); nextUp.Clear();
         }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); axes.Clear(); }
+        internal static void Reset() { down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); axes.Clear(); }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return down.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return up.Contains(buttonName); }
-        public static bool GetKey(string name) { return held.Contains(name); }
         public static bool GetKeyDown(string name) { return down.Contains(name); }
-        public static bool GetKeyUp(string name) { return up.Contains(name); }
     }
 
     public static class Application
     {
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get { return Host.SceneIndex(loadedLevelName); } }
         /// <summary>Loads at the end of this frame (Host.RegisterScene builds it).</summary>
         public static void LoadLevel(string name) { World.pendingLevel = name; }
-        public static void LoadLevel(int index) { }
-        public static void Quit() { Debug.Log("Application.Quit"); }
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
     }
 
     public static class Debug
@@ -77,8 +64,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>Kept in the file the host sets (so a save outlives a run), else in memory.</summary>
@@ -97,12 +82,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return data.ints.ContainsKey(key) || data.strings.ContainsKey(key) || data.floats.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Clear(key); data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Clear(key); data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Clear(key); data.strings[key] = value; Save(); }
-        public static void DeleteKey(string key) { Clear(key); Save(); }
         static void Clear(string key) { data.ints.Remove(key); data.strings.Remove(key); data.floats.Remove(key); }
     }
 
@@ -112,11 +94,10 @@ namespace UnityEngine
         public byte[] bytes { get; internal set; }
     }
     /// <summary>Art: a named blank placeholder.</summary>
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
-    public class Sprite : Object { public Texture2D texture; public Rect rect; }
+    public class Texture : Object { }
+    public class Sprite : Object { }
     /// <summary>Sound: a named placeholder.</summary>
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     /// <summary>Reads the Resources/ folder shipped beside the built game, and the host's registered prefabs.</summary>
     public static class Resources
@@ -143,7 +124,6 @@ namespace UnityEngine
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
             return (Object[])arr;
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
 
         static Object FromFile(string file, Type type)
         {
@@ -152,7 +132,7 @@ namespace UnityEngine
             if (isText && type.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset { name = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
             if (isText) return null;
-            if (type == typeof(Object) || type == typeof(Sprite)) return new Sprite { name = name, texture = new Texture2D { name = name } };
+            if (type == typeof(Object) || type == typeof(Sprite)) return new Sprite { name = name };
             if (typeof(Texture).IsAssignableFrom(type) || type == typeof(AudioClip)) { Object o = (Object)Activator.CreateInstance(type); o.name = name; return o; }
             return null;
         }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Bounds bounds { get { return ((BoxCollider2D)this).WorldBox(); } }
     }
 
     public class BoxCollider2D : Collider2D
@@ -39,9 +38,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Vector2 point;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public struct LayerMask
@@ -56,12 +52,10 @@ namespace UnityEngine
             if (!layers.TryGetValue(layerName, out int n)) layers[layerName] = n = layers.Count + 7;
             return n;
         }
-        public static int GetMask(params string[] names) { return names.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5;
         /// <summary>The engine's default contact offset: boxes that touch are in contact.</summary>
         const float ContactOffset = 0.01f;
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
@@ -71,8 +65,6 @@ namespace UnityEngine
             return World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         /// <summary>The nearest box in the mask along the ray; a box holding the origin is hit at 0.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -85,7 +77,7 @@ namespace UnityEngine
                 Bounds b = c.WorldBox();
                 float tMin = 0, tMax = distance;
                 if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref tMin, ref tMax) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref tMin, ref tMax)) continue;
-                if (tMin < bestT) { bestT = tMin; best = new RaycastHit2D { collider = c, distance = tMin, point = origin + d * tMin }; }
+                if (tMin < bestT) { bestT = tMin; best = new RaycastHit2D { collider = c, distance = tMin }; }
             }
             return best;
         }

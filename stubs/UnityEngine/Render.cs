@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] bool isEnabled = true;
-        public int sortingOrder;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
     }
 
@@ -15,7 +14,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Camera : Behaviour
@@ -24,16 +22,11 @@ namespace UnityEngine
         /// <summary>The first camera made, or the one the host sets.</summary>
         public static Camera main { get { return mainCamera != null ? mainCamera : mainCamera = Object.FindObjectOfType<Camera>(); } set { mainCamera = value; } }
         public float orthographicSize = 5;
-        public bool orthographic = true;
-        public Color backgroundColor;
     }
 
     public class ParticleSystem : Component
     {
         public float emissionRate;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public static class Shader
@@ -50,7 +43,6 @@ namespace UnityEngine
     {
         public static Color color;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -66,11 +58,8 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
 
         public void Play(string stateName) { state = stateName; playTime = 0; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; playTime = normalizedTime; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void StopPlayback() { }
         public float GetTime() { return playTime; }
         public void SetTime(double time) { playTime = (float)time; }
@@ -84,6 +73,5 @@ namespace UnityEngine
         public bool loop, playOnAwake = true, isPlaying;
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) a(); }
     }
 
@@ -23,7 +21,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
         public void AddListener(UnityAction<T> call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T arg) { foreach (UnityAction<T> a in listeners.ToList()) a(arg); }
     }
 }
@@ -61,10 +58,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
 
-    public enum NavigationMode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+    public enum NavigationMode { Explicit = 4 }
 
     public struct Navigation
     {
@@ -118,7 +114,6 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         [SerializeField] float current;
-        public float size;
         public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
     }
 
@@ -168,7 +163,7 @@ namespace UnityEngine.EventSystems
     /// <summary>Moves on the Horizontal and Vertical axes (when they leave 0) and submits on Submit.</summary>
     public class StandaloneInputModule : BaseInputModule
     {
-        public string horizontalAxis = "Horizontal", verticalAxis = "Vertical", submitButton = "Submit", cancelButton = "Cancel";
+        public string horizontalAxis = "Horizontal", verticalAxis = "Vertical", submitButton = "Submit";
         Vector2 lastMove;
 
         public override void Process()
@@ -205,10 +200,5 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
-    public static class SceneManager
-    {
-        public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-    }
+    public static class SceneManager { }
 }

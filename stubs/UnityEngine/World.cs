@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<(Object obj, float at)> delayedDestroy = new List<(Object, float)>();
         internal static readonly List<Behaviour> toWake = new List<Behaviour>();
         internal static bool building;
         internal static string pendingLevel;
@@ -91,7 +90,6 @@ namespace UnityEngine
 
         internal static void EndOfFrame()
         {
-            foreach (var d in delayedDestroy.Where(d => d.at <= Time.time).ToList()) { delayedDestroy.Remove(d); pendingDestroy.Add(d.obj); }
             foreach (Object o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
             objects.RemoveAll(g => g.destroyed);
@@ -192,7 +190,6 @@ namespace UnityEngine
             foreach (GameObject go in World.objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             World.objects.Clear();
             World.pendingDestroy.Clear();
-            World.delayedDestroy.Clear();
             World.toWake.Clear();
             World.building = false;
             World.pendingLevel = null;
