@@ -4,8 +4,8 @@ using System.Xml;
 
 /// <summary>
 /// The blocks of Resources/Levels/filename.xml, read in Awake so they are ready for BlockLoader's
-/// Start. Each map's kind is start, startBiome, end, endBiome or middle; only middle blocks are
-/// searched, and every search returns a new list the caller may change.
+/// Start. Each map's kind is start, startBiome, end, endBiome or middle; the searches by height
+/// and difficulty cover only middle blocks, and each returns a new list the caller may change.
 /// </summary>
 public class BlockList : MonoBehaviour
 {

@@ -38,7 +38,7 @@ public class Enemy : Damageable, DamageSource {
 	/// </summary>
 	protected float hitTime;
 	/// <summary>
-	/// Set by each kind's Die; the kinds remove themselves deathDuration after it.
+	/// When it died; most kinds drop their loot deathDuration after it.
 	/// </summary>
 	protected float deathTime;
 	/// <summary>
@@ -50,7 +50,6 @@ public class Enemy : Damageable, DamageSource {
 	/// </summary>
 	protected float direction = 1f;
 
-	private LoadedBlock block;
 	// Created here rather than in Start: listeners are added as soon as the level is loaded, and
 	// some kinds hide Awake.
 	private List<DamageListener> listeners = new List<DamageListener>();
@@ -137,7 +136,7 @@ public class Enemy : Damageable, DamageSource {
 	}
 
 	/// <summary>
-	/// Each kind overrides this with its death animation and drops its loot when that ends.
+	/// Drops the loot and goes at once; the kinds with a death animation override this.
 	/// </summary>
 	protected virtual void Die() {
 		loot.Drop(transform.position);
@@ -234,8 +233,10 @@ public class Enemy : Damageable, DamageSource {
 		return BoxSize().y;
 	}
 
+	/// <summary>
+	/// LoadedBlock tells each enemy its block; no kind uses it.
+	/// </summary>
 	public void SetBlock(LoadedBlock _block) {
-		block = _block;
 	}
 
 	// The collider's box is worked out from its size and offset, as Movement does, so it is

@@ -11,7 +11,7 @@ public class EnemyRanged : AttackClass {
 	/// The shot's speed per frame and its range in tiles.
 	/// </summary>
 	public float projectileSpeed = 8f;
-	public float range = 4f;
+	public float range;
 	private Enemy enemy;
 
 	/// <summary>
