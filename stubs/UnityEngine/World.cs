@@ -171,7 +171,7 @@ namespace UnityEngine
             for (float t = 0; t < seconds; t += deltaTime) World.Frame(deltaTime);
         }
 
-        /// <summary>A button or key goes down for the next frame and stays held until Release.</summary>
+        /// <summary>A button or key goes down in the next frame; Release lets it up in the next frame.</summary>
         public static void Press(string name) { Input.Press(name); }
         public static void Release(string name) { Input.Release(name); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
