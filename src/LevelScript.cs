@@ -60,10 +60,12 @@ public class LevelScript : MonoBehaviour {
 	void Update () {
 
 		counter += Time.deltaTime;
-		// The intro screen stays up and input stays blocked for the first four seconds.
+		// The intro screen stays up and input stays blocked for the first four seconds; then the
+		// intro ends once, so later blocks (pause, boss intros, level end) are left alone.
 		if (counter > 4f) {
 			LevelScreen.SetActive (false);
 			InputManager.blocked = false;
+			enabled = false;
 		}
 	}
 }

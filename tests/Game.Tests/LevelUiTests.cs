@@ -41,7 +41,7 @@ public class LevelUiTests : StandIn
 
     static Pause PauseMenu()
     {
-        BuildManagers();
+        Intro();
         Make<PartyManager>("PartyManager");
         Pause pause = Make<Canvas>("Canvas").gameObject.AddComponent<Pause>();
         pause.PausePanel = Make<Image>("Pause", pause.transform).gameObject;
@@ -67,6 +67,7 @@ public class LevelUiTests : StandIn
     {
         InputManager.blocked = false;
         Pause pause = Load("Midgard2", PauseMenu);
+        Host.Run(4.1f);
         Assert.False(pause.PausePanel.activeSelf || pause.SoundPanel.activeSelf || pause.Controls.activeSelf);
         Assert.True(pause.screenShake.isOn);
         Tap("Start");
