@@ -67,15 +67,17 @@ public class TerrainTests : StandIn
         Assert.True(thin == null);
         Assert.Equal(136f, hero.transform.position.y, 1);
 
-        // One long sheet: on a row of ice tiles, leaving one tile ends the slide on the next.
-        IceTile ice = Level.Box<IceTile>(Host.Prefab("Ice"), 640, 64, true);
-        ice.gameObject.layer = Level.Terrain;
-        level.Tiles.Place(9, 1, ice, 0);
+        // A row of ice tiles: the hero keeps sliding from one to the next, then stops on ground.
+        IceTile ice = Level.TilePrefab<IceTile>("Ice", true);
+        ice.slipperiness = 0.95f;
+        for (int x = 4; x < 7; x++) level.Tiles.Place(x, 1, ice, 0);
         Host.SetAxis("Horizontal", 1);
         Host.Run(0.5f);
         Host.SetAxis("Horizontal", 0);
-        Host.Run(0.2f);
-        Assert.True(hero.Speed.x > 2);
+        Host.Run(0.25f);
+        Assert.True(hero.transform.position.x > 400 && hero.Speed.x > 3);
+        Host.Run(0.25f);
+        Assert.True(hero.transform.position.x > 436 && hero.Speed.x == 0);
     }
 
     [Fact]
