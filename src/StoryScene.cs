@@ -43,9 +43,9 @@ public class StoryScene : MonoBehaviour
                 // Each new line makes the foreground opaque again so the new picture fades in.
                 foreground.canvasRenderer.SetAlpha(1);
                 if(CycleImages){
-                    // animations is indexed by counter. With three names, CycleImages supports at
-                    // most four text boxes.
-                    OpeningScenes.Play(animations[counter]);
+                    // Line counter plays animations[counter - 1]. With three names, CycleImages
+                    // supports at most four text boxes.
+                    OpeningScenes.Play(animations[counter - 1]);
                 }
                 counter++;
             }

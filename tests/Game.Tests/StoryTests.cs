@@ -12,7 +12,7 @@ public class StoryTests : StandIn
         story.OpeningScenes = Make<Animator>("Pictures", story.transform);
         story.CycleImages = true;
         story.displayText = Make<Text>("Text", story.transform);
-        story.textBoxes = new[] { "In the beginning", "the serpent woke", "and heroes gathered" };
+        story.textBoxes = new[] { "In the beginning", "the serpent woke", "and heroes gathered", "to sail north" };
         return story;
     }
 
@@ -26,9 +26,11 @@ public class StoryTests : StandIn
         Tap("Submit");
         Assert.Equal("the serpent woke", story.displayText.text);
         Assert.True(story.foreground.canvasRenderer.GetAlpha() > 0.9f);
-        Assert.Equal("second", Host.Playing(story.OpeningScenes));
+        Assert.Equal("first", Host.Playing(story.OpeningScenes));
         Tap("Submit");
-        Assert.Equal("and heroes gathered", story.displayText.text);
+        Assert.Equal(("and heroes gathered", "second"), (story.displayText.text, Host.Playing(story.OpeningScenes)));
+        Tap("Submit");
+        Assert.Equal(("to sail north", "fourth"), (story.displayText.text, Host.Playing(story.OpeningScenes)));
         Host.Run(2);
         Tap("Submit");
         Assert.Equal("Lore", Application.loadedLevelName);
