@@ -110,7 +110,7 @@ public class Goblin : Enemy {
 	{
 		base.OnTriggerStay2D (other);
 		Pickup pickup =other.GetComponent<Pickup>();
-		if(pickup!=null)
+		if(pickup!=null && pickup.type == ItemType.Gold)
 		{
 			anim.Play("Pickup");
 			SoundManager.Play3DSound(stealSound, transform);

@@ -53,15 +53,16 @@ public class LootTests : StandIn
         goblin.loot.gold = coin;
         goblin.goldMultiplier = 1.5f;
         level.Tiles.Place(12, 2, coin, 0);
+        Pickup food = (Pickup)level.Tiles.Place(11, 2, Item(ItemType.Food), 0);
         goblin = (Goblin)level.Tiles.Place(10, 2, goblin, 0);
         Host.Run(1);
-        Assert.NotNull(Object.FindObjectOfType<Pickup>());
+        Assert.Equal(2, Object.FindObjectsOfType<Pickup>().Length);
         Host.Run(1);
-        Assert.Null(Object.FindObjectOfType<Pickup>());
+        Assert.Equal(new[] { food }, Object.FindObjectsOfType<Pickup>());
         Assert.Equal("Pickup", Host.Playing(goblin.GetComponent<Animator>()));
         goblin.Damage(100, DamageType.Neutral, 0);
         Host.Step();
-        Assert.Equal(22, Object.FindObjectOfType<Pickup>().valueGold);
+        Assert.Equal(22, Object.FindObjectsOfType<Pickup>().Single(p => p != food).valueGold);
         Assert.Equal(0, PartyManager.GetGold());
     }
 
