@@ -47,7 +47,8 @@ public class Fylgia : Enemy, DamageListener {
 				
 				move.Fly (percept.Offset().x, percept.Offset().y);
 
-				if (lifeTime > lifeDuration) {
+				// Die turns the collider off, so the death runs once.
+				if (lifeTime > lifeDuration && collide.enabled) {
 					Die();
 				}
 			} else {

@@ -234,6 +234,9 @@ public class EnemyTests : StandIn
         ghost.GetComponent<Collider2D>().enabled = ghost.GetComponent<SpriteRenderer>().enabled = false;
         Load("Level1", () => Level.Build(Foe<Enemy>()));
         Enemy host = Live<Enemy>();
+        Fylgia brief = Object.Instantiate(ghost);
+        brief.lifeDuration = 0.1f;
+        brief.SetEnemy(host);
         ghost = Object.Instantiate(ghost);
         ghost.SetEnemy(host);
         CharacterClass hero = PartyManager.GetCurrentChar();
@@ -246,6 +249,8 @@ public class EnemyTests : StandIn
         Assert.Equal("spawn", Host.Playing(ghost.GetComponent<Animator>()));
         Assert.Equal(kills + 1, GameStatsManager.GetEnemiesKilled());
         Host.Run(1.6f);
+        // The brief one ends by its lifetime, counted once though its death clip is still running.
+        Assert.Equal(("Death", kills + 2), (Host.Playing(brief.GetComponent<Animator>()), GameStatsManager.GetEnemiesKilled()));
         Assert.Equal(110, hero.health);
         Assert.Equal(16, hero.damageValue);
         Assert.Equal("Possess", Host.Playing(ghost.GetComponent<Animator>()));
