@@ -151,9 +151,9 @@ public class LongHall : MonoBehaviour {
     //Populate character status information
     void setStats(int charNumber){
         CharacterStats[charNumber].attackBase.text = "ATTK: " + prefabs[charNumber].BaseDamage;
-        // The bonus reads "+flat+percent%". For example, 3 from the class type plus 2 from all,
-        // with 10% all and 5% wood, gives "+5+15%".
-        CharacterStats[charNumber].attackBonus.text = "+" + (GameStatsManager.getFlatDamage(prefabs[charNumber].flatDamageType) + GameStatsManager.getFlatDamage(GameStatsManager.flatDamageBonuses.all)) + "+" + (GameStatsManager.getPercentage(GameStatsManager.percentBonuses.all) + GameStatsManager.getPercentage(GameStatsManager.percentBonuses.wood)) + "%";
+        // The bonus reads "+flat+percent%", each the hero's own type plus all. For example, a wood
+        // hero with 3 from its class type plus 2 from all, with 10% all and 5% wood, gets "+5+15%".
+        CharacterStats[charNumber].attackBonus.text = "+" + (GameStatsManager.getFlatDamage(prefabs[charNumber].flatDamageType) + GameStatsManager.getFlatDamage(GameStatsManager.flatDamageBonuses.all)) + "+" + (GameStatsManager.getPercentage(GameStatsManager.percentBonuses.all) + GameStatsManager.getPercentage(prefabs[charNumber].percentDamageType)) + "%";
         CharacterStats[charNumber].healthBase.text = "HP: " + prefabs[charNumber].GetMaxHealth();
         CharacterStats[charNumber].healthBonus.text = "+" + GameStatsManager.GetHealthBonus();
         CharacterStats[charNumber].defenseBase.text = "DEF: " + prefabs[charNumber].baseDR;

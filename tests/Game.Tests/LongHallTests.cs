@@ -62,12 +62,15 @@ public class LongHallTests : StandIn
         GameStatsManager.SetCharacterState(3, true);
         GameStatsManager.SetCharacterState(4, true);
         GameStatsManager.getCharacter(3).flatDamageType = GameStatsManager.flatDamageBonuses.crush;
-        GameStatsManager.upgradeLoad(new float[] { 2, 0, 1, 0, 20, 0, 0, 0, 0, 10, 0, 0 });
+        GameStatsManager.getCharacter(3).percentDamageType = GameStatsManager.percentBonuses.wood;
+        GameStatsManager.getCharacter(0).percentDamageType = GameStatsManager.percentBonuses.metal;
+        GameStatsManager.upgradeLoad(new float[] { 2, 0, 1, 0, 20, 0, 0, 0, 0, 10, 5, 2 });
         LongHall hall = Load("LongHall", BuildHall);
         Assert.Equal(new[] { true, false, false, true, true, false }, hall.characters.Select(c => c.activeSelf));
         Assert.Equal(new[] { "Dwarf", "Elf", "Warrior" }, hall.QuickStart.GetComponentsInChildren<Image>().Select(i => i.sprite.name));
         LongHall.PanelText witch = hall.CharacterStats[3];
-        Assert.Equal(("+3+10%", "HP: 120"), (witch.attackBonus.text, witch.healthBase.text));
+        Assert.Equal(("+3+12%", "HP: 120"), (witch.attackBonus.text, witch.healthBase.text));
+        Assert.Equal("+4+15%", hall.CharacterStats[0].attackBonus.text);
         Button door = hall.outworldDoor.GetComponent<Button>();
         Assert.False(door.enabled);
         Tap("Submit");
