@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A tile a hero slides on while touching it, or the next ice tile of a row. At slipperiness 1 the
-/// hero does not slow down at all.
+/// A tile a hero slides on while touching it or any other ice tile. At slipperiness 1 the hero does
+/// not slow down at all.
 /// </summary>
 public class IceTile : Tile {
 
