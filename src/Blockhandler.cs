@@ -75,8 +75,11 @@ public class Blockhandler : MonoBehaviour
         }
         else if (xPos < CurrentBlock.minX * 64f * 20f)
         {
-            // No lower bound check here; CurrentBlock clamps if the index goes negative.
-            ShiftDown();
+            // No shift before the first block.
+            if (currentIndex > 0)
+            {
+                ShiftDown();
+            }
         }
     }
 

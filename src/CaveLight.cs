@@ -15,7 +15,7 @@ public class CaveLight : PostLoader {
 
 	public float lightStart = 0.5f;
 
-	private static List<FireLight> fires;
+	private static List<FireLight> fires = new List<FireLight>();
 
 	private float minY;
 	private float maxY;

@@ -84,15 +84,15 @@ public class LightManager : MonoBehaviour {
 
 	public static void AddLight(PixelLight light) {
 
+		// Duplicate registration is ignored, so re-enabling a light keeps a single entry.
+		if (!current.lightList.Contains (light)) {
+			current.lightList.Add (light);
+		}
 		// The warning is only logged after loading has finished, and the light is still added.
 		if ( (current.lightList.Count > MAX_LIGHTS) && current.loaded ) {
 
 			int activeLights = current.lightList.Count;
 			Debug.LogWarning(activeLights.ToString() + " active lights, " + MAX_LIGHTS.ToString() + " maximum.");
-		}
-		// Duplicate registration is ignored, so re-enabling a light keeps a single entry.
-		if (!current.lightList.Contains (light)) {
-			current.lightList.Add (light);
 		}
 	}
 

@@ -233,7 +233,11 @@ public class LongHall : MonoBehaviour {
     //Remove a character from team
     public void Remove(int index)
     {
-        // index is a slot, not a character, and that slot must be occupied.
+        // index is a slot, not a character; an empty slot has nothing to remove.
+        if (selected[index] == -1)
+        {
+            return;
+        }
         characters[selected[index]].GetComponentInChildren<Button>().interactable = true;
         selected[index] = -1;
         selectedPortraits[index].sprite = DEFAULTSPRITE;

@@ -20,7 +20,7 @@ public class MyAnalytics : MonoBehaviour {
 	const int FOOD_METRIC = 2;
 	const int TIME_METRIC = 3;
 	const int PARTY_METRIC = 4;
-    const int TILES_Metric = 4;
+    const int TILES_Metric = 5;
 
 
 	void Awake() {

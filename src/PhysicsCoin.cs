@@ -42,7 +42,7 @@ public class PhysicsCoin : MonoBehaviour {
 	void Start () {       
         targetDirection = Quaternion.LookRotation(target.position - transform.position);
         // Coins start up to 90 degrees off target, then the Slerp curves them in, so they fan out.
-        rotation = targetDirection * Quaternion.Euler(new Vector3(0, Random.Range(-90, 90), 0));
+        rotation = targetDirection * Quaternion.Euler(new Vector3(Random.Range(-90, 90), 0, 0));
         speed = Random.Range(minSpeed, maxSpeed);
 	}
 	

@@ -137,9 +137,8 @@ public class Title : MonoBehaviour {
 		}
 		bool selected = false;
 		for (int i = 0; !selected && i < filesButtons.Length; i++) {
-			// This checks the component's enabled flag, not interactable, so an "Empty" slot can
-			// still be picked first.
-			if (filesButtons[i].enabled){
+			// The first slot that holds a save takes the focus.
+			if (filesButtons[i].interactable){
 				EventSystem.current.SetSelectedGameObject( filesButtons[i].gameObject );
 				selected = true;
 			}

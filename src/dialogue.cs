@@ -179,6 +179,10 @@ public class dialogue : MonoBehaviour {
 					StreamReader sr = new StreamReader (new MemoryStream(currentText.bytes));
 					//Loads Row by Row, and adds it to a queue to load them up in order.
 					while ((lineOfDialogue = sr.ReadLine ()) != null) {
+						// Empty lines carry no speaker and are skipped.
+						if (lineOfDialogue.Length == 0) {
+							continue;
+						}
 						// The first character of each line is a single-digit speaker id; the rest
 						// is the text.
 						lineToAdd.character = int.Parse (lineOfDialogue [0].ToString ());

@@ -71,10 +71,10 @@ public class menu : MonoBehaviour {
             timer += Time.deltaTime;
         }
 
-        // Advances about 30 frames per second; Floor keeps the index within the array while timer2
-        // is below the last index.
+        // Advances about 30 frames per second, stopping at the last index so a long frame stays
+        // within the array.
         if (opening && (timer2 < (menuAnimation.Length - 1))) {
-			timer2 += Time.deltaTime*30f;
+			timer2 = Mathf.Min(timer2 + Time.deltaTime*30f, menuAnimation.Length - 1);
 			menuPanel.sprite = menuAnimation [(int)System.Math.Floor(timer2)];
 			// Buildings are toggled, not set, so this must run exactly once per open to stay
 			// paired with the toggle at the end of closing.
@@ -87,9 +87,9 @@ public class menu : MonoBehaviour {
 			}
 		}
 		if (closing && (timer2 > 0)) {
-			timer2 -= Time.deltaTime * 30f;
-			// Ceiling rounds toward the higher frame while closing; a small negative timer2 gives
-			// index 0, so the final step stays in range.
+			timer2 = Mathf.Max(timer2 - Time.deltaTime * 30f, 0);
+			// Ceiling rounds toward the higher frame while closing; timer2 stops at 0, so the final
+			// step stays in range.
 			menuPanel.sprite = menuAnimation [(int)System.Math.Ceiling(timer2)];
 			if (timer2 <= 0 && !opening) {
 				closing = false;

@@ -34,7 +34,7 @@ public class SaveTests : StandIn
         Move("Vertical", -1);
         Tap("Submit");
         Assert.Equal(new[] { "Empty", "Game Save", "Empty", "Empty", "Empty" }, title.filesButtons.Select(f => f.GetComponentInChildren<Text>().text));
-        Move("Vertical", -1);
+        // The focus is on the save.
         Tap("Submit");
         Assert.Equal("File loaded", title.statusText.text);
         Assert.Equal(new[] { 1234, 7, 4, 12, 2, 6 }, new[] { getGold(), getTiles(), getOverallProgress(), GetEnemiesKilled(), GetShopProgress()[1, 9], getWordProgress()[5] });
