@@ -26,7 +26,7 @@ public class DarkElf : CharacterClass {
         bool start = !Blocked() && !OnCooldown && !attack.OnCooldown;
         if (start) {
             cooldownTime = Time.time;
-            DarkElfSpecial shotObj = Instantiate(shot, transform.position + new Vector3(25, 5), new Quaternion()) as DarkElfSpecial;
+            DarkElfSpecial shotObj = Instantiate(shot, transform.position + new Vector3(25 * Direction, 5), new Quaternion()) as DarkElfSpecial;
             shotObj.Fire(speed * Direction, distance, this);
         }
         return start;

@@ -30,8 +30,9 @@ public class GiantAttackPart : MonoBehaviour, DamageSource {
 		if (damage > 0 && player.Hit(null)) {
 			float dir = player.transform.position.x > transform.position.x  ? 1f : -1f;
 			player.KnockBack(dir, 1f);
+			return damage;
 		}
-		return damage;
+		return 0;
 	}
 	
 	public float DamageDirection (CharacterClass player){

@@ -107,6 +107,7 @@ public class IceWraith : Enemy {
             move.Fly(GetDir().x,GetDir().y);
             anim.Play("Wind");
             state = State.Wind;
+            return true;
         }
         return false;
     }

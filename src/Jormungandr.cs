@@ -111,11 +111,10 @@ public class Jormungandr : Boss {
 
 			idles--;
 			if(idles <= 0) {
-				// Re-rolls until it differs from the last attack; a phase with only one attack
-				// enabled, or none, never leaves this loop.
+				// Re-rolls until it differs from the last attack, unless the phase has only one.
 				do {
 					playState = CurrentPhase().GetRandom();
-				} while(playState == prev);
+				} while(playState == prev && CurrentPhase().Attacks > 1);
 				prev = playState;
 
 				switch(playState) {
@@ -381,6 +380,10 @@ public class JormungandrPhase {
 			return true;
 		}
 		return false;
+	}
+
+	public int Attacks {
+		get { return states.Length; }
 	}
 
 	public Jormungandr.PlayState GetRandom() {

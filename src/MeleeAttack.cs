@@ -80,7 +80,9 @@ public class MeleeAttack : PlayerAttack {
     /// on.
     /// </summary>
     public override void EndAttack() {
-        anim.StopPlayback();
+        if (anim) {
+            anim.StopPlayback();
+        }
         character.LockDirection = false;
         attacking = false;
         attackCollider.enabled = false;

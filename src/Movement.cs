@@ -365,9 +365,9 @@ public class Movement
     }
     void ApplyGravity()
     {
-        // Gravity builds up in jumpSpeed without a floor here; ClampSpeeds bounds only the applied
-        // speed.
+        // Bounded as in DoJumping, so standing on ground builds up no fall speed.
         jumpSpeed -= gravity * SCALE_JUMPSPEED * Time.deltaTime;
+        jumpSpeed = Mathf.Clamp(jumpSpeed, -GetLimitBottom(), GetLimitTop());
         
         speed.y = jumpSpeed;
     }

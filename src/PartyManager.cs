@@ -227,7 +227,7 @@ public class PartyManager : MonoBehaviour
 
     public static void Destroy()
     {
-        Destroy(current);
+        Destroy(current.gameObject);
     }
 
     public static void PartyDeath()

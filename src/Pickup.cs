@@ -12,6 +12,7 @@ public class Pickup : MonoBehaviour
     public Movement move;
     public ItemType type;
     public PickUpText text;
+    private bool taken;
 
     /// <summary>
     /// Movement needs the BoxCollider2D on this object, or Init fails.
@@ -35,8 +36,9 @@ public class Pickup : MonoBehaviour
     {
         //checks if the player collides 
         CharacterClass characterClass = other.GetComponent<CharacterClass>();
-        if (characterClass)
+        if (characterClass && !taken)
         {
+            taken = true;
             
             // Text is spawned before the type checks; a type not handled leaves it with prefab
             // defaults.
@@ -61,8 +63,8 @@ public class Pickup : MonoBehaviour
 
             SoundManager.PitchShiftSound(getSound, 0, PITCH_RANGE);
             
-            // Destruction waits until the end of the frame, so another trigger stay in the same
-            // frame could award twice.
+            // Destruction waits until the end of the frame; taken keeps another trigger stay in the
+            // same frame from awarding twice.
             Destroy(gameObject);//prepare it for clean deletion next frame
         }
     }

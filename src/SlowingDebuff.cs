@@ -18,8 +18,7 @@ public class FylgiaDebuff : PlayerEffect {
 
 	public override void AttachEffect (CharacterClass _character) {
 		base.AttachEffect(_character);
-		// Applies a fixed 0.8 slow; the slow field is not used.
-		character.ApplySlow(0.8f);
+		character.ApplySlow(slow);
 		// The damage loss is floored and clamped to at most the current damage, so it never goes
 		// negative; it is stored so removal gives back exactly that amount.
 		lossAmt = Mathf.Clamp(Mathf.FloorToInt(character.damageValue * this.damageReduction), 0, Mathf.FloorToInt(character.damageValue));
@@ -62,8 +61,7 @@ public class SlowingDebuff : PlayerEffect {
 
 	public override void AttachEffect (CharacterClass _character) {
 		base.AttachEffect(_character);
-		// Uses a fixed 0.8 slow; the slow field is not used.
-		character.ApplySlow(0.8f);
+		character.ApplySlow(slow);
 		character.PlayerColor = col;
 		time = duration;
 	}

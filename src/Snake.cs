@@ -3,8 +3,8 @@ using UnityEngine;
 public class Snake : Enemy {
 	
 	/// <summary>
-	/// Run is a timed retreat after turning back from a wall or edge; it ends when roughly level
-	/// with the player or blocked.
+	/// Run is a two-second retreat after turning back from a wall or edge; it then ends when
+	/// roughly level with the player, or sooner when blocked.
 	/// </summary>
 	private enum State { Idle, Aware, Attack, Chase, Spit, Hit, Death, Run }
 	
@@ -128,13 +128,17 @@ public class Snake : Enemy {
 						{
 							FlipDirection();
 							state = State.Run;
+							timer = 2;
 						}
 					}
 					else
 						move.Move(move.Direction);
 				}
 				else
+				{
+					inAction = false;
 					move.Move (move.Direction);
+				}
 			}
 			break;
 		case State.Spit:
@@ -177,8 +181,8 @@ public class Snake : Enemy {
 		}
 		case State.Run:
 		{
-
-			if(Mathf.Abs(percept.LevelOffset()) <=1)
+			move.Move(move.Direction);
+			if(Mathf.Abs(percept.LevelOffset()) <=1 && timer < 0)
 				state = State.Aware;
 			else if(Blocked())
 				state = State.Aware;

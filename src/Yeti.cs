@@ -128,11 +128,13 @@ public class Yeti : Enemy {
                         } else {
                             FlipDirection();
                             state = State.Run;
+                            timer = 2f;
                         }
                     } else {
                         move.Move(move.Direction);
                     }
                 } else { // normal behavior
+                    inAction = false;
                     move.Move(move.Direction);
                 }
             }
@@ -167,8 +169,10 @@ public class Yeti : Enemy {
             }
             break;
         case State.Run:
-            // Run ends once it is back within 1 level offset or is blocked.
-            if (Mathf.Abs(percept.LevelOffset()) <= 1f) {
+            // Retreats; after two seconds Run ends once it is within 1 level offset, or sooner when
+            // blocked.
+            move.Move(move.Direction);
+            if (Mathf.Abs(percept.LevelOffset()) <= 1f && timer < 0f) {
                 state = State.Aware;
             } else if (Blocked()) {
                 state = State.Aware;

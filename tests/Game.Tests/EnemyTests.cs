@@ -174,11 +174,10 @@ public class EnemyTests : StandIn
         Assert.True(shot == null);
         Assert.Equal(114, hero.health);
 
-        // The wraith lunges, flies out of reach, then turns and blows its wind at him: it weakens his blows.
+        // The wraith, level with him and out of reach, blows its wind at him and does not lunge
+        // with it: the wind weakens his blows.
         wraith = (IceWraith)level.Tiles.Place(6, 3, wraith, -1);
         Host.Run(0.2f);
-        wraith.EndAttack();
-        Host.Run(2);
         Assert.Equal("Wind", Host.Playing(wraith.GetComponent<Animator>()));
         wraith.Fire();
         Host.Run(1);
