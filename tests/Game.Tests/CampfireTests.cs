@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -168,5 +169,26 @@ public class CampfireTests : StandIn
             return Line.Split(' ')[0];
         }).Distinct().OrderBy(w => w);
         Assert.Equal(new[] { "Another", "Do", "Elf,", "You" }, heard); // the files 012, 12, 01 and 02
+    }
+
+    [Fact]
+    public void BlankLinesInATalkFileAreSkipped()
+    {
+        string shipped = Resources.Folder;
+        Resources.Folder = Path.Combine(Path.GetTempPath(), "ta-talk");
+        Directory.CreateDirectory(Path.Combine(Resources.Folder, "Dialogue"));
+        File.WriteAllText(Path.Combine(Resources.Folder, "Dialogue", "01-1.txt"), "0Pass the mead.\n\n1Aye.\n\n");
+        try
+        {
+            Load("Overworld", Level.Managers);
+            GameStatsManager.SetHP(new[] { 100, 120, 0 });
+            Load("Campfire", Camp);
+            Tap("Submit");
+            Assert.Equal("Pass the mead. /Sprite0", Line);
+            Tap("Submit");
+            Tap("Submit");
+            Assert.Equal("Aye. /Sprite1", Line);
+        }
+        finally { Resources.Folder = shipped; }
     }
 }

@@ -41,6 +41,10 @@ public class LevelBuildTests : StandIn
         Host.Run(0.5f);
         Assert.Equal(264f, PartyManager.GetPlayerPosition().y, 1);
         Assert.Equal(new[] { true, true, false, false }, Shown(level));
+        // Left of the first block for some frames, the first block and its neighbour stay shown.
+        PartyManager.GetCurrentChar().transform.position = new Vector3(-100, 264, 0);
+        Host.Run(0.1f);
+        Assert.Equal(new[] { true, true, false, false }, Shown(level));
 
         PartyManager.GetCurrentChar().transform.position = new Vector3(2 * 1280 + 100, 200, 0);
         Host.Run(0.1f);

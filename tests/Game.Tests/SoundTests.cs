@@ -60,6 +60,7 @@ public class AnalyticsTests : StandIn
         GameStatsManager.setParty(new[] { 3, 0, 1 });
         PartyManager.AddGold(40);
         PartyManager.AddFood();
+        PartyManager.AddTiles();
         town.Buyable sword = new town.Buyable { Upgradetext = "Sword", Index = 1, UpgradeCost = new[] { 100, 250 } };
 
         Assert.True(MyAnalytics.SendParty(2));
@@ -70,6 +71,8 @@ public class AnalyticsTests : StandIn
         Assert.Equal(("Load", "Midgard1", "124"), (party.category, party.action, party.metrics[4]));
         Assert.Equal(new[] { 3, 0, 1 }, GameStatsManager.getPartyIndex()); // the chosen order stays
         Assert.Equal(("End", "Death", "Midgard1", "40", "1"), (death.category, death.action, death.dimensions[1], death.metrics[1], death.metrics[2]));
+        // Runes have a metric of their own, apart from the party's.
+        Assert.Equal("1", death.metrics[5]);
         Assert.Equal("Complete", end.action);
         TransactionHitBuilder buy = (TransactionHitBuilder)ga.hits[3];
         Assert.Equal(("Sword1", "Blacksmith", 250.0), (buy.transactionID, buy.affiliation, buy.revenue));

@@ -184,7 +184,8 @@ public class TownTests : StandIn
         t.MenuButton.onClick.Invoke();
         Host.Step(0.05f);
         Assert.Equal(m.menuAnimation[1], m.menuPanel.sprite);
-        Host.Run(0.3f);
+        Host.Step(0.2f); // a long frame ends the opening on its last picture
+        Assert.Equal(m.menuAnimation[4], m.menuPanel.sprite);
         Assert.True(MapOff(t));
         Assert.Equal("Save", Selected());
         Tap("Submit");
@@ -193,7 +194,7 @@ public class TownTests : StandIn
         Tap("Submit");
         Assert.StartsWith("// Begin Save File", PlayerPrefs.GetString("SAVE2"));
         Assert.True(!m.panelInput.activeSelf && m.Success.activeSelf);
-        Host.Run(0.3f);
+        Host.Step(0.2f); // and the closing on its first
         Assert.Equal(m.menuAnimation[0], m.menuPanel.sprite);
         Assert.True(MapOn(t));
         Assert.Equal("Menu", Selected());
