@@ -185,6 +185,39 @@ public class AttackTests : StandIn
     }
 
     [Fact]
+    public void DarkElfFacingLeftShootsFromItsLeftSideAndMarksTheFoeThere()
+    {
+        DarkElf elf = (DarkElf)Play(5, 0, 1);
+        elf.speed = 10;
+        Move("Horizontal", -1);
+        Host.Run(0.5f);
+        Wolf wolf = Foe(0);
+        Host.Press("Special");
+        Host.Step();
+        Assert.True(Object.FindObjectOfType<DarkElfSpecial>().transform.position.x < elf.transform.position.x);
+        Host.Release("Special");
+        Host.Run(0.5f);
+        Assert.Equal("Special1", Host.Playing(elf.anim));
+        elf.Teleport();
+        Assert.Equal(wolf.transform.position.x + 64 + 25, elf.transform.position.x);
+    }
+
+    [Fact]
+    public void SwingWithoutAnAnimatorStartsWithItsHitboxOffAndStillHits()
+    {
+        // The Dwarf's swing is made without an Animator of its own.
+        Object.DestroyImmediate(Load("Overworld", () => Level.Managers()).characters[0].attack.GetComponent<Animator>());
+        MeleeAttack swing = (MeleeAttack)Play(0, 1, 2).attack;
+        Assert.False(swing.GetComponent<BoxCollider2D>().enabled || swing.GetComponent<SpriteRenderer>().enabled);
+        Foe(4);
+        Tap("Attack");
+        Assert.True(swing.isAttacking && swing.GetComponent<SpriteRenderer>().enabled);
+        swing.EnableCollider();
+        Host.Run(0.2f);
+        Assert.Equal(new[] { 30f }, hits.Dealt);
+    }
+
+    [Fact]
     public void DwarfShieldTurnsAsideHitsFromTheFrontOnly()
     {
         Dwarf dwarf = (Dwarf)Play(0, 1, 2);

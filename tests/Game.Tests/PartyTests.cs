@@ -59,6 +59,16 @@ public class PartyTests : StandIn
         Host.Run(1.5f);
         Assert.True(hero.IsGrounded);
         Assert.Equal(136f, hero.transform.position.y, 1);
+
+        // After standing a while, walking off the ground's left end: the fall starts slow and speeds up.
+        Host.Run(2);
+        float y = hero.transform.position.y;
+        Host.SetAxis("Horizontal", -1);
+        for (int i = 0; i < 300 && hero.transform.position.y == y; i++) Host.Step();
+        float drop = y - hero.transform.position.y;
+        Host.Step();
+        Assert.True(hero.transform.position.x < -32 && drop > 0 && drop < 5);
+        Assert.True(y - hero.transform.position.y > 2 * drop);
     }
 
     [Fact]
