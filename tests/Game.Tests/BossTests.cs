@@ -1,3 +1,4 @@
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -177,6 +178,13 @@ public class BossTests : StandIn
         HitsTheHero(10, serpent.Fire);
         serpent.EndAnimation();
         Assert.Equal(Jormungandr.PlayState.Spit, serpent.playState);
+        serpent.EndAnimation();
+        // Spitting is its phase's only attack: its next choice is to spit again (twice), not to wait for another.
+        Thread pick = new Thread(serpent.EndAnimation) { IsBackground = true };
+        pick.Start();
+        Assert.True(pick.Join(2000));
+        Assert.Equal(Jormungandr.PlayState.Spit, serpent.playState);
+        serpent.EndAnimation();
         serpent.EndAnimation();
 
         serpent.Damage(100, DamageType.Neutral, 0);

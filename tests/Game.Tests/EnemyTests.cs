@@ -103,6 +103,31 @@ public class EnemyTests : StandIn
         Assert.Equal(x, coin.transform.position.x);
     }
 
+    [Fact]
+    public void ASnakeChasingTheHeroIntoAWallWaitsThenRetreatsForTwoSecondsAndChasesAgain()
+    {
+        Snake snake = Foe<Snake>();
+        snake.percept.aggroRange = 16;
+        Level.Parts level = Load("Level1", () => Level.Build(snake));
+        level.Tiles.PlaceTile(5, 2, 0);
+        snake = Live<Snake>();
+        // A wall (x 288 to 352) stands between it and the hero: it stops short of it and waits a second.
+        Host.Run(1.2f);
+        float wall = snake.transform.position.x;
+        Assert.InRange(wall, 390, 400);
+        Assert.Equal(-1, snake.move.Direction);
+        // Then it turns back and walks away from the wall for two seconds...
+        Host.Run(1.5f);
+        Assert.Equal(1, snake.move.Direction);
+        Assert.True(snake.transform.position.x > wall + 300);
+        // ...and turns round to chase the hero again.
+        Host.Run(1);
+        float far = snake.transform.position.x;
+        Host.Run(0.5f);
+        Assert.Equal(-1, snake.move.Direction);
+        Assert.True(snake.transform.position.x < far - 100);
+    }
+
     public static TheoryData<Type> Kinds = new TheoryData<Type> { typeof(Goblin), typeof(Wolf), typeof(FrostWolf),
         typeof(Snake), typeof(Yeti), typeof(FrostBear), typeof(Giant), typeof(GiantArcher), typeof(IceMimic),
         typeof(IceWraith), typeof(Mimic), typeof(RavenEnemy) };
