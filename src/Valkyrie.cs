@@ -11,7 +11,7 @@ public class Valkyrie : CharacterClass {
             return Time.time - cooldownTime < cooldownDuration;
         }
     }
-    private float cooldownTime = -100f;
+    private float cooldownTime;
     public float specialScalePartial = 1.2f, specialScaleFull = 1.5f;
 
     public override float GetCooldown() {
@@ -59,9 +59,6 @@ public class Valkyrie : CharacterClass {
         base.EndActions();
     }
     public override bool Special() {
-        if (OnCooldown) {
-            return false;
-        }
         special.StartSpecial();
         return true;
     }

@@ -136,7 +136,7 @@ public class AttackTests : StandIn
         Foe(4);
         string Release(System.Action charge)
         {
-            Host.Run(1f); // the special's cooldown
+            Host.Run(0.5f);
             Host.Press("Special");
             Host.Run(0.1f);
             charge();
