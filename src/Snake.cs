@@ -31,8 +31,8 @@ public class Snake : Enemy {
 
 		//necessary for all enemies
 		base.Update ();
-		// Shared timer for the wall wait in Chase; it may go negative and is only read after being
-		// set.
+		// Shared timer for the wall wait in Chase and the retreat in Run; it may go negative and is
+		// only read after being set.
 		timer-=Time.deltaTime;
 
 		switch(state)

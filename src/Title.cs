@@ -236,7 +236,7 @@ public class Title : MonoBehaviour {
 				// returns would overflow the array.
 				for (int i = 0; i < upgs.Length; i++) {
 					if (upgs[i].Trim().Length != 0){
-						upgData[i] = int.Parse(upgs[i].Trim());
+						upgData[i] = float.Parse(upgs[i].Trim());
 					}
 				}
 				GameStatsManager.upgradeLoad(upgData);

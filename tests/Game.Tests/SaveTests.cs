@@ -21,7 +21,7 @@ public class SaveTests : StandIn
         GetShopProgress()[1, 9] = 2;
         getWordProgress()[5] = 6;
         AddEffect(2, WordsmithBuff.BuffType.BuffDR);
-        AddPercentage(percentBonuses.wood, 5);
+        AddPercentage(percentBonuses.wood, 2.5f);
         float[] bonuses = upgradeSave();
         m.saveGame(1);
         Assert.Contains("\ng 1234\n", PlayerPrefs.GetString("SAVE2"));
