@@ -179,7 +179,7 @@ public class BossTests : StandIn
         serpent.EndAnimation();
         Assert.Equal(Jormungandr.PlayState.Spit, serpent.playState);
         serpent.EndAnimation();
-        // Spitting is its phase's only attack: its next choice is to spit again (twice), not to wait for another.
+        // Spitting is its phase's only attack: its next choice is to spit again, not to wait for another.
         Thread pick = new Thread(serpent.EndAnimation) { IsBackground = true };
         pick.Start();
         Assert.True(pick.Join(2000));
