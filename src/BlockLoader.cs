@@ -52,8 +52,8 @@ public class BlockLoader : MonoBehaviour
 
         LoadExit(exitBlock, loadedBlocks);
         //in pixels
-        CameraControl.SetBounds(new Vector2(currentWidth * 20 * 64, 7 * 64 * 11 / 7));
-        Instantiate(levelEnd, new Vector3(currentWidth * 20 * 64, 0, 0), new Quaternion());
+        CameraControl.SetBounds(new Vector2(currentWidth * 20 * Tile.TILE_SIZE, 7 * Tile.TILE_SIZE * 11 / 7));
+        Instantiate(levelEnd, new Vector3(currentWidth * 20 * Tile.TILE_SIZE, 0, 0), new Quaternion());
         return loadedBlocks;
     }
 
@@ -64,8 +64,8 @@ public class BlockLoader : MonoBehaviour
                                 ["layer"]["griddata"].ChildNodes;
 
         int startXTile = currentWidth * 20;
-        display.AddLabel(new Vector2(startXTile * 64, 0), block.mapName);
-        display.AddLabel(new Vector2((startXTile + 3) * 64, 0), block.difficulty.ToString());
+        display.AddLabel(new Vector2(startXTile * Tile.TILE_SIZE, 0), block.mapName);
+        display.AddLabel(new Vector2((startXTile + 3) * Tile.TILE_SIZE, 0), block.difficulty.ToString());
         int blockWidth = block.width * 20;
         int blockHeight = block.height * 11;
 
@@ -116,7 +116,7 @@ public class BlockLoader : MonoBehaviour
         }
 
         LoadedBlock loadedBlock = new LoadedBlock(tiles.ToArray(), scenery.ToArray(), enemies.ToArray(),
-                                currentWidth, currentWidth + block.width, block.difficulty, yOffset * 64);
+                                currentWidth, currentWidth + block.width, block.difficulty, yOffset * Tile.TILE_SIZE);
         // Blocks start hidden; Blockhandler enables only those near the player.
         loadedBlock.Disable();
         return loadedBlock;

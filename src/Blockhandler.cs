@@ -65,7 +65,7 @@ public class Blockhandler : MonoBehaviour
     {
         float xPos = PartyManager.GetPlayerPosition().x;
         // Block bounds are in block units; 64 times 20 converts them to pixels.
-        if (xPos > CurrentBlock.maxX * 64f * 20f)
+        if (xPos > CurrentBlock.maxX * Tile.TILE_SIZE * 20f)
         {
             // No shift past the final block.
             if (currentIndex < loadedBlocks.Length - 1)
@@ -73,7 +73,7 @@ public class Blockhandler : MonoBehaviour
                 ShiftUp();
             }
         }
-        else if (xPos < CurrentBlock.minX * 64f * 20f)
+        else if (xPos < CurrentBlock.minX * Tile.TILE_SIZE * 20f)
         {
             // No shift before the first block.
             if (currentIndex > 0)
@@ -129,7 +129,7 @@ public class Blockhandler : MonoBehaviour
     {
         for (int i = 0; i < loadedBlocks.Length; i++)
         {
-            if (xPos < loadedBlocks[i].maxX * 64f * 20f)
+            if (xPos < loadedBlocks[i].maxX * Tile.TILE_SIZE * 20f)
                 return i;
         }
         Debug.LogError("beyond current blocks");
