@@ -159,7 +159,7 @@ public class CameraControl : MonoBehaviour {
 		calculatedPos.y = Mathf.Clamp(calculatedPos.y, target.position.y - MAX_OFFSET, target.position.y + MAX_OFFSET);
 
 		// Clamp X-Axis movement for a smoother following
-		maxXSpeed = PartyManager.GetCurrentChar().MaxSpeed.x * Time.deltaTime * 65;
+		maxXSpeed = PartyManager.GetCurrentChar().MaxSpeed.x * Time.deltaTime * Movement.SCALE_JUMPSPEED;
 		calculatedPos.x = Mathf.Clamp(calculatedPos.x, current.transform.position.x - maxXSpeed, current.transform.position.x + maxXSpeed);
 
 		if(duration > 0.0f) {
