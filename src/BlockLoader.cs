@@ -96,7 +96,7 @@ public class BlockLoader : MonoBehaviour
                 e = tileContainer.enemies[spawn.value - 1];
             else
                 e = tileContainer.randomEnemies[UnityEngine.Random.Range(0, tileContainer.randomEnemies.Length)];
-            enemies.Add(tileContainer.Place(startXTile + spawn.xcoord, spawn.ycord + yOffset, e as Tile, -1f) as Enemy);
+            enemies.Add(tileContainer.Place(startXTile + spawn.xcoord, spawn.ycord + yOffset, e, -1f) as Enemy);
         }
 
         List<Scenery> scenery = new List<Scenery>();
@@ -128,8 +128,7 @@ public class BlockLoader : MonoBehaviour
     public LevelBlock GetRandom(List<LevelBlock> blocks)
     {
 
-        int index = UnityEngine.Random.Range(0, blocks.Count);
-        return blocks[index];
+        return blocks[UnityEngine.Random.Range(0, blocks.Count)];
     }
 
     public LevelBlock GetRandom(List<LevelBlock> blocks, string name)
