@@ -18,7 +18,7 @@ public class Campfire : MonoBehaviour {
     public GameObject[] campfireObjects;
     public GameObject finishPanel;
 
-    private int initialText;
+    private int initialFontSize;
     float timer;
 
     public GameObject returnButton;
@@ -28,7 +28,7 @@ public class Campfire : MonoBehaviour {
     {
         
         // Font size at start is the base that the food pulse oscillates around.
-        initialText = foodCollected.fontSize;
+        initialFontSize = foodCollected.fontSize;
         finishPanel.SetActive(false);
         confirmLeave.SetActive(false);
 
@@ -77,13 +77,13 @@ public class Campfire : MonoBehaviour {
         {
             timer += Time.deltaTime;
             // Pulses the size by up to 5 points about ten radians a second while food remains.
-            foodCollected.fontSize = initialText + (int)Mathf.Floor(5 * Mathf.Cos(timer * 10));
+            foodCollected.fontSize = initialFontSize + (int)Mathf.Floor(5 * Mathf.Cos(timer * 10));
             foodCollected.color = Color.green;
         }
         else
         {
             foodCollected.color = Color.white;
-            foodCollected.fontSize = initialText;
+            foodCollected.fontSize = initialFontSize;
         }
 
         if (confirmLeave.activeInHierarchy)
