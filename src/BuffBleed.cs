@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BuffBleed : WordsmithBuff, DamageCauseListener {
 
-	private const float HEAL_FRACTION = 0.1f;
+	private const float BLEED_FRACTION = 0.1f;
 	public static int count = 0;
 	private const float DUR = 4f;
 
@@ -34,7 +34,7 @@ public class BuffBleed : WordsmithBuff, DamageCauseListener {
 	public void Signal (float amt, Enemy enemy) {
 		// Starts a 4-second bleed on the enemy that was hit, worth floor(10% of the damage dealt
 		// times the scale).
-		enemy.AddEnemyEffect(new EnemyBleed(Mathf.FloorToInt(HEAL_FRACTION * amt * Scale()), DUR));
+		enemy.AddEnemyEffect(new EnemyBleed(Mathf.FloorToInt(BLEED_FRACTION * amt * Scale()), DUR));
 	}
 
 	public override WordsmithBuff.BuffType GetBuffType() {
