@@ -24,8 +24,7 @@ public class CreditsManager : MonoBehaviour {
 	void Update () {
 		goodbye.canvasRenderer.SetColor(goodbyeColor);
 		if (scrolling) {
-			RectTransform rt = cred.rectTransform;
-			rt.localPosition += new Vector3(0, scrollSpeed);
+			cred.rectTransform.localPosition += new Vector3(0, scrollSpeed);
 			// Scrolling stops once the credits reach local y 420, which starts the goodbye
 			// fade-in.
 			if (cred.rectTransform.localPosition.y >= 420) {

@@ -44,8 +44,7 @@ public class DarkElf : CharacterClass {
         anim.Play("Special2");
         BoxCollider2D col = target.GetComponent<BoxCollider2D>();
         if (col) {
-            float xScale = col.size.x;
-            float dist = (xScale + 25) * dir;
+            float dist = (col.size.x + 25) * dir;
             transform.position = new Vector3(target.transform.position.x - dist, target.transform.position.y + 5, -2);
             Attack();
         }
