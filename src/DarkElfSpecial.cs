@@ -27,10 +27,10 @@ public class DarkElfSpecial : MonoBehaviour {
         transform.Translate(speed * MULT * Time.deltaTime, 0, 0);
 
         //if projectile has traveled its full distance
-        float step = transform.position.x - startX;
+        float traveled = transform.position.x - startX;
         // distance counts units of 64 world units, so a distance of 3 ends the shot 192 units from
         // where it started.
-        if (Mathf.Abs(step) > distance * 64)
+        if (Mathf.Abs(traveled) > distance * 64)
             Destroy(gameObject);
 	}
 
@@ -43,8 +43,8 @@ public class DarkElfSpecial : MonoBehaviour {
             print("words");
 
             // Knockback direction follows the sign of the travel speed, not the target's position.
-            float _objDirection = (speed > 0) ? 1 : -1;
-            player.SpecialHit(d, _objDirection);
+            float dir = (speed > 0) ? 1 : -1;
+            player.SpecialHit(d, dir);
 
             Destroy(gameObject);
         }

@@ -220,8 +220,8 @@ public class FrostWolf : Enemy {
                     anim.Play("WolfHit");
                     state = State.Hit;
                     // Knocked away from the source: a source left of the wolf pushes it right.
-                    float _objDirection = (transform.position.x > sourceX) ? 1 : -1;
-                    move.KnockBack(_objDirection, invinDuration, 1f);
+                    float dir = (transform.position.x > sourceX) ? 1 : -1;
+                    move.KnockBack(dir, invinDuration, 1f);
                 }
             }
             else
@@ -229,8 +229,8 @@ public class FrostWolf : Enemy {
             {
                 anim.Play("WolfHit");
                 state = State.Hit;
-                float _objDirection = (transform.position.x > sourceX) ? 1 : -1;
-                move.KnockBack(_objDirection, invinDuration, 1f);
+                float dir = (transform.position.x > sourceX) ? 1 : -1;
+                move.KnockBack(dir, invinDuration, 1f);
             }
         }
         return finalDamage;
