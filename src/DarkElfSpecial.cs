@@ -30,7 +30,7 @@ public class DarkElfSpecial : MonoBehaviour {
         float traveled = transform.position.x - startX;
         // distance counts units of 64 world units, so a distance of 3 ends the shot 192 units from
         // where it started.
-        if (Mathf.Abs(traveled) > distance * 64)
+        if (Mathf.Abs(traveled) > distance * Tile.TILE_SIZE)
             Destroy(gameObject);
 	}
 
