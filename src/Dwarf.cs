@@ -87,8 +87,7 @@ public class Dwarf : CharacterClass {
             }
             if (enemy) {
                 float direction;
-                Vector3 pos = transform.position;
-                if (pos.x > enemy.transform.position.x) {
+                if (transform.position.x > enemy.transform.position.x) {
                     direction = -1;
                 } else {
                     direction = 1;
