@@ -131,7 +131,7 @@ public class dialogue : MonoBehaviour {
 		Portraits = GameStatsManager.GetPortraits ();
 		hp = GameStatsManager.GetHP ();
 		if (Application.loadedLevelName != "CampfireTutorial" && Application.loadedLevelName != "JormungandrCampfire") {
-		//Finds and validates all alive characters, and places all alive characters into a standardized descending format.
+		//Finds and validates all alive characters, and places all alive characters into a standardized ascending format.
 		//This then allows the database to call dialogue further down.
 			for (int i = 0; i < characters.Length; i++) {
 				// Assumes hp is in the same order as the party and at least as long.
@@ -140,7 +140,7 @@ public class dialogue : MonoBehaviour {
 				}
 			}
 			// Three compare-and-swaps sort exactly three entries into ascending order with -1
-			// first, despite the descending wording; for example 3,-1,1 becomes -1,1,3.
+			// first; for example 3,-1,1 becomes -1,1,3.
 			compareIndexes (0, 1);
 			compareIndexes (1, 2);
 			compareIndexes (0, 1);
@@ -301,7 +301,7 @@ public class dialogue : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Used to sort the characters in descending order based on int value.
+	/// Used to sort the characters in ascending order based on int value.
 	/// </summary>
 	/// <param name="indexX">The first index.</param>
 	/// <param name="indexY">The index being compared.</param>
