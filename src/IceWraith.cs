@@ -42,8 +42,8 @@ public class IceWraith : Enemy {
 			break;
 		case State.Chase:
             // Outside aggro range it only adjusts its height.
-            float playerDir = (percept.InAggroRange() ? -percept.direction() : 0);
-            move.Fly(playerDir, YDir());
+            float awayDir = (percept.InAggroRange() ? -percept.direction() : 0);
+            move.Fly(awayDir, YDir());
             if (!Wind()) {
                 Attack();
             }
@@ -95,9 +95,8 @@ public class IceWraith : Enemy {
     }
     public Vector2 GetDir() {
         // Unit vector toward a point 75 units above the player.
-        var temp = (Vector3)(PartyManager.GetPlayerPosition() + new Vector2(0,75f) - (Vector2)transform.position);
-        var temp2 = new Vector2(temp.x/64f,temp.y/64f);
-        return temp2.normalized;
+        var toTarget = PartyManager.GetPlayerPosition() + new Vector2(0,75f) - (Vector2)transform.position;
+        return new Vector2(toTarget.x/64f,toTarget.y/64f).normalized;
     }
 
     bool Wind() {
