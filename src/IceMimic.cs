@@ -101,8 +101,8 @@ public class IceMimic : Enemy {
 	/// </summary>
 	public void Shoot(int index) {
 		if (state == State.Attack) {
-			var temp =  Instantiate(projectile,transform.position + positions[index], new Quaternion(0,0,0,0)) as IceMimicProjectile;
-			temp.damage = GetAttack();
+			var proj =  Instantiate(projectile,transform.position + positions[index], new Quaternion(0,0,0,0)) as IceMimicProjectile;
+			proj.damage = GetAttack();
 			SoundManager.Play3DSound(shotSound, transform);
 		}
 	}

@@ -19,8 +19,8 @@ public class healthBar : MonoBehaviour {
 
     public void init(Sprite charPortrait, Sprite charCooldownIcon, DamageType charDamType) {
         // The fill sprite is loaded from Resources by damage type name, such as "Slash".
-        Sprite damType = Resources.Load<Sprite>(charDamType.ToString());
-        health.fillRect.GetComponent<Image>().sprite = damType;
+        Sprite damTypeSprite = Resources.Load<Sprite>(charDamType.ToString());
+        health.fillRect.GetComponent<Image>().sprite = damTypeSprite;
         portrait.sprite = charPortrait;
 		cooldownIcon.sprite = charCooldownIcon;
     }

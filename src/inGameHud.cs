@@ -57,10 +57,10 @@ public class inGameHud : MonoBehaviour {
 			}
 
 			//Lerps the HP bar to its current target.
-			float temp = ((float)currentParty[i].GetHealth() / (float)currentParty[i].GetMaxHealth());
+			float healthFraction = ((float)currentParty[i].GetHealth() / (float)currentParty[i].GetMaxHealth());
 			// setHP is only called when the health fraction changes.
-			if (charHUD[i].getHP() != temp) {
-				charHUD[i].setHP(temp);	
+			if (charHUD[i].getHP() != healthFraction) {
+				charHUD[i].setHP(healthFraction);	
 			}
 
 			//Updates the cooldown bars to match the characters in-game.
