@@ -22,8 +22,7 @@ public class IceMimicProjectile : MonoBehaviour, DamageSource {
 		case State.Up:
 			// With speed 5 this moves 500 units per second.
 			transform.Translate(0f, speed * MULT * Time.deltaTime, 0f);
-			var pos = transform.position;
-			if (pos.y > (CameraControl.Top + PADDING)) {
+			if (transform.position.y > (CameraControl.Top + PADDING)) {
 				state = State.Wait;
 				time = WAIT;
 			}

@@ -388,8 +388,6 @@ public class JormungandrPhase {
 
 	public Jormungandr.PlayState GetRandom() {
 		// Throws when no attack flag is set, since states is then empty.
-		int randI = Random.Range(0, states.Length);
-
-		return states[randI];
+		return states[Random.Range(0, states.Length)];
 	}
 }

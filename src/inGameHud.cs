@@ -64,8 +64,7 @@ public class inGameHud : MonoBehaviour {
 			}
 
 			//Updates the cooldown bars to match the characters in-game.
-			cooldown tempBar = charHUD[i].getCooldownObject();
-			tempBar.setCooldown(currentParty[i].GetCooldown());
+			charHUD[i].getCooldownObject().setCooldown(currentParty[i].GetCooldown());
 			
 		}
 
