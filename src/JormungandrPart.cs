@@ -57,8 +57,7 @@ public class JormungandrPart : Damageable, DamageSource {
     {
         if (parent.playState == Jormungandr.PlayState.Burrow2)
         {
-            var direction = (player.transform.position.x > transform.position.x ? 1 : -1);
-            return direction;
+            return (player.transform.position.x > transform.position.x ? 1 : -1);
         }
         return -transform.lossyScale.x;
     }

@@ -493,18 +493,14 @@ public class Movement
 		// ground reaches under the box, or 200 when nothing is hit.
 		RaycastHit2D collide = Physics2D.Raycast(BottomRightPoint + new Vector2(-200, -5), new Vector2(1, 0), 200, (int)ground);
 		
-		float out_float = collide.collider == null ? 200 : 200 - collide.distance;
-		
-		return out_float;
+		return collide.collider == null ? 200 : 200 - collide.distance;
 	}
 
     public float GetEdgeRight()
     {
         RaycastHit2D collide = Physics2D.Raycast(BottomLeftPoint + new Vector2(200, -5), new Vector2(-1, 0), 200, (int)ground);
 
-        float out_float = collide.collider == null ? 200 : 200 - collide.distance;
-
-        return out_float;
+        return collide.collider == null ? 200 : 200 - collide.distance;
     }
 
     public void Stop()

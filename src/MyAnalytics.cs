@@ -116,8 +116,7 @@ public class MyAnalytics : MonoBehaviour {
  	private static string[] GetPartyString(int[] party) {
  		Array.Sort(party);
  		string[] names = new string[]{"Dwarf","Elf","Warrior","Witch","Valkyrie","Dark Elf"};
- 		var res = new string[]{names[party[0]],names[party[1]],names[party[2]]};
- 		return res;
+ 		return new string[]{names[party[0]],names[party[1]],names[party[2]]};
  	}
 
  	/// <summary>

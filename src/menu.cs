@@ -279,8 +279,7 @@ public class menu : MonoBehaviour {
     /// in the wrong state.
     /// </summary>
     void buildingsToggle() {
-        Button[] b = Buildings.GetComponentsInChildren<Button>();
-        foreach (Button child in b) {
+        foreach (Button child in Buildings.GetComponentsInChildren<Button>()) {
             child.enabled = !child.enabled;
         }
     }
