@@ -163,15 +163,15 @@ public class LongHall : MonoBehaviour {
 
 
     //Display special image and bio instead on information
-    void showSpec(int x){
+    void showSpec(int charNumber){
         specImage[prevSelectedChar].gameObject.SetActive(true);
-        CharacterStats[x].attackBase.text = string.Empty;
-        CharacterStats[x].attackBonus.text = string.Empty;
-        CharacterStats[x].healthBase.text = string.Empty;
-        CharacterStats[x].healthBonus.text = string.Empty;
-        CharacterStats[x].defenseBase.text = string.Empty;
-        CharacterStats[x].defenseBonus.text = string.Empty;
-        CharacterStats[x].Bio.text = Bios[x];
+        CharacterStats[charNumber].attackBase.text = string.Empty;
+        CharacterStats[charNumber].attackBonus.text = string.Empty;
+        CharacterStats[charNumber].healthBase.text = string.Empty;
+        CharacterStats[charNumber].healthBonus.text = string.Empty;
+        CharacterStats[charNumber].defenseBase.text = string.Empty;
+        CharacterStats[charNumber].defenseBonus.text = string.Empty;
+        CharacterStats[charNumber].Bio.text = Bios[charNumber];
     }
 
     //Returns player to town

@@ -26,8 +26,8 @@ public class MeleeAttack : PlayerAttack {
         anim = GetComponent<Animator>();
         EndAttack();
     }
-    public void setDamage(float _damage) {
-        damageScale = _damage;
+    public void setDamage(float _damageScale) {
+        damageScale = _damageScale;
     }
     /// <summary>
     /// Does not reset the cooldown timer itself; StartAttack sets time.

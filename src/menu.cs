@@ -184,7 +184,7 @@ public class menu : MonoBehaviour {
         int[,] shopProgress = GameStatsManager.GetShopProgress();
         int[] wordProgress = GameStatsManager.getWordProgress();
         bool[] charactersUnlocked = GameStatsManager.GetCharactersUnlocked();
-        int levelBlocks = GameStatsManager.getOverallProgress();
+        int overallProgress = GameStatsManager.getOverallProgress();
         int goldCount = GameStatsManager.getGold();
         float[] bonuses = GameStatsManager.upgradeSave();
         int enemiesKilled = GameStatsManager.GetEnemiesKilled();
@@ -241,7 +241,7 @@ public class menu : MonoBehaviour {
         sw.WriteLine();
         sw.WriteLine("// Levels Unlocked");
         sw.Write("l ");
-        sw.WriteLine(levelBlocks);
+        sw.WriteLine(overallProgress);
         sw.WriteLine("// Enemies Killed");
         sw.Write("e ");
         sw.WriteLine(enemiesKilled);
