@@ -210,7 +210,7 @@ public class menu : MonoBehaviour {
         sw.Write("p ");
         // Six effect slots are written; each non-empty slot is assumed to hold a WordsmithBuff
         // first, and an empty slot is written as "n".
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < GameStatsManager.NUMBER_OF_CHARACTERS; i++)
         {
             if( effects[i].Count > 0)
             {
