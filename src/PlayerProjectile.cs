@@ -22,7 +22,7 @@ public class PlayerProjectile : MonoBehaviour {
         float dist = transform.position.x - startX;
         // Range is measured from the spawn x captured in Awake. Example: distance 4 gives 256
         // units before the projectile is destroyed.
-        if (Mathf.Abs(dist) > distance * 64) {
+        if (Mathf.Abs(dist) > distance * Tile.TILE_SIZE) {
             Destroy(gameObject);
         }
     }

@@ -213,7 +213,7 @@ public class Title : MonoBehaviour {
 				string[] playerPerks = ln.Split('\t');
 				// Exactly six perk entries are expected; an entry starting with "n" leaves that
 				// character with no perk.
-				for (int i = 0; i < 6; i++) {
+				for (int i = 0; i < GameStatsManager.NUMBER_OF_CHARACTERS; i++) {
 					GameStatsManager.RemoveAllFromCharacter (i);
 					if (!playerPerks [i].TrimStart (' ').StartsWith ("n")) {
 						WordsmithBuff.BuffType perk = (WordsmithBuff.BuffType)System.Enum.Parse (typeof(WordsmithBuff.BuffType), playerPerks [i], true);
