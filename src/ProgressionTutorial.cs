@@ -9,7 +9,7 @@ public class ProgressionTutorial : MonoBehaviour {
     public float distanceAway;
     private bool untravelled = true;
     public GameObject Firstpopup;
-    const float TUTORIAL_POS = 0.5f;
+    const float MIN_HEALTH_FRACTION = 0.5f;
 	void Start () {
         Firstpopup.SetActive(false);
         party = PartyManager.GetParty();
@@ -43,8 +43,8 @@ public class ProgressionTutorial : MonoBehaviour {
         foreach(CharacterClass c in party){
             // Health never stays below half of max in this scene. With max 100, health is kept at
             // 50 or more.
-            if(c.GetHealth()< c.GetMaxHealth()*TUTORIAL_POS){
-                c.SetHealth((int)(c.GetMaxHealth() * TUTORIAL_POS));
+            if(c.GetHealth()< c.GetMaxHealth()*MIN_HEALTH_FRACTION){
+                c.SetHealth((int)(c.GetMaxHealth() * MIN_HEALTH_FRACTION));
             }
         }
         if (Input.GetButtonDown("Submit") && Firstpopup.activeInHierarchy){
