@@ -138,7 +138,7 @@ public class Wordsmith : MonoBehaviour {
 		}
 		
 		//Determines the total amount of characters
-		bool[] counter = GameStatsManager.GetCharactersUnlocked ();
+		bool[] charactersUnlocked = GameStatsManager.GetCharactersUnlocked ();
 		portraits = GameStatsManager.GetPortraits ();
 
 		//Finds all effects and store correctly, categorized by character.
@@ -159,10 +159,10 @@ public class Wordsmith : MonoBehaviour {
 
 
 		//Instantiates character objects for all existing characters, and creates blank lists for storing all possible WordTypes
-		currentCharacters = new ButtonLinks[counter.Length];
+		currentCharacters = new ButtonLinks[charactersUnlocked.Length];
 		int index = 0;
-		for (int i = 0; i < counter.Length; i++) {
-			if (counter[i])
+		for (int i = 0; i < charactersUnlocked.Length; i++) {
+			if (charactersUnlocked[i])
 			{
 				// charInt keeps the real character id while index packs unlocked characters into
 				// consecutive buttons, so button index and character id differ once any character
@@ -467,15 +467,15 @@ public class Wordsmith : MonoBehaviour {
 			unlockedAddable.SetActive (true);
 			// The search includes inactive children, so buttons hidden earlier are found and
 			// reused.
-			Button[] wordButtons = unlockedAddable.gameObject.GetComponentsInChildren<Button> (true);
-			for (int i = 0; i < wordButtons.Length; i++) {
-				wordButtons [i].gameObject.SetActive (false);
+			Button[] addButtons = unlockedAddable.gameObject.GetComponentsInChildren<Button> (true);
+			for (int i = 0; i < addButtons.Length; i++) {
+				addButtons [i].gameObject.SetActive (false);
 			}
 			// There must be at least as many add buttons as unlocked words, or this runs past the
 			// array.
 			for (int i = 0; i < wordsUnlocked.Count; i++) {
-				wordButtons [i].gameObject.SetActive (true);
-				Text buttonText = wordButtons [i].gameObject.GetComponentInChildren<Text> ();
+				addButtons [i].gameObject.SetActive (true);
+				Text buttonText = addButtons [i].gameObject.GetComponentInChildren<Text> ();
 				buttonText.text = currentWords [wordsUnlocked [i]].type.ToString ("g").Remove (0, 4);
 				if (buttonText.text.Length < 4) {
 					buttonText.text = "Damage Resist";
@@ -483,7 +483,7 @@ public class Wordsmith : MonoBehaviour {
 			
 			}
 
-			EventSystem.current.SetSelectedGameObject (wordButtons [0].gameObject);
+			EventSystem.current.SetSelectedGameObject (addButtons [0].gameObject);
 		}
 	}
 

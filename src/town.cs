@@ -262,23 +262,23 @@ public class town : MonoBehaviour {
 
     public void SelectType(int type)
     {
-        Buyable[] temp = findType(type);
-        for( int i = 0; i < temp.Length; i++ )
+        Buyable[] buyables = findType(type);
+        for( int i = 0; i < buyables.Length; i++ )
         {
-            // Shows only roots and items whose parent has been bought; temp is the array itself,
-            // so the struct entries are read in place.
-            if( temp[i].parent == -1 || (temp[temp[i].parent].unlocked) )
+            // Shows only roots and items whose parent has been bought; buyables is the array
+            // itself, so the struct entries are read in place.
+            if( buyables[i].parent == -1 || (buyables[buyables[i].parent].unlocked) )
             {
-                temp[i].UpgradeButton.gameObject.SetActive(true);
+                buyables[i].UpgradeButton.gameObject.SetActive(true);
             }
             else
             {
-                temp[i].UpgradeButton.gameObject.SetActive(false);
+                buyables[i].UpgradeButton.gameObject.SetActive(false);
             }
         }
         BlacksmithType.SetActive(false);
         BlacksmithGoldIcon.SetActive(true);
-        EventSystem.current.SetSelectedGameObject(temp[0].UpgradeButton.gameObject);
+        EventSystem.current.SetSelectedGameObject(buyables[0].UpgradeButton.gameObject);
     }
 
     public void displayText(int itemCode) {
