@@ -31,7 +31,7 @@ public class Witch : CharacterClass{
 		foreach(Enemy e in enemies){
 			// Range is given in tiles; 64 world units per tile, so the default 6 reaches 384
 			// units.
-			if(Vector3.Distance (e.transform.position, transform.position) <= range * 64f){
+			if(Vector3.Distance (e.transform.position, transform.position) <= range * Tile.TILE_SIZE){
 				// An enemy at exactly the same x is pushed left.
 				float direction = e.transform.position.x > transform.position.x ? 1 : -1;
 				e.move.KnockBack(direction, e.invinDuration, 1, false);

@@ -145,8 +145,8 @@ public class Wordsmith : MonoBehaviour {
 		List<PlayerEffect>[] allEffects = GameStatsManager.getAllEffects ();
 		// The per-character effect lists are fixed at 6 slots, so allEffects with more than 6
 		// entries would index past the end.
-		wordsmithEffects = new List<WordsmithBuff>[6];
-		for (int i = 0; i < 6; i++) {
+		wordsmithEffects = new List<WordsmithBuff>[GameStatsManager.NUMBER_OF_CHARACTERS];
+		for (int i = 0; i < GameStatsManager.NUMBER_OF_CHARACTERS; i++) {
 			wordsmithEffects [i] = new List<WordsmithBuff> ();
 		}
 		for (int i = 0; i < allEffects.Length; i++) {
@@ -259,7 +259,7 @@ public class Wordsmith : MonoBehaviour {
 	void SaveProgress()
 	{
 		// Fixed at 6 entries, so more than 6 buff types would overflow this array.
-		int[] toSave = new int[6];
+		int[] toSave = new int[GameStatsManager.WORDNUMBER];
 		for (int i = 0; i < currentWords.Length; i++) {
 			toSave[i] = currentWords[i].progress;
 		}
@@ -383,7 +383,7 @@ public class Wordsmith : MonoBehaviour {
 		infoPanelPortraits.SetActive (true);
 		// Assumes at least 6 character slots and 6 info panel images; slots whose word list is
 		// null are skipped.
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GameStatsManager.NUMBER_OF_CHARACTERS; i++) {
 			infoPanelImages[i].gameObject.SetActive (false);
 			if (currentCharacters[i].words != null && currentCharacters[i].words.Count > 0 && 
 			    currentCharacters[i].words[0] == currentWords[wordNumber].type)
