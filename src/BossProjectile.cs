@@ -26,7 +26,7 @@ public class BossProjectile : MonoBehaviour, DamageSource {
 		float dis = Mathf.Abs(transform.position.x - startX);
 		// Range is measured on x only from the spawn point, in units of 64; a distance of 3 lets
 		// it travel 192 along x.
-		if(dis > distance * 64) {
+		if(dis > distance * Tile.TILE_SIZE) {
 			Destroy(gameObject);
 		}
 	}

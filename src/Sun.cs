@@ -17,7 +17,7 @@ public class Sun : PostLoader
         // The range rests on the first and last loaded blocks, so blocks must hold at least one
         // entry.
         minX = blocks[0].minX + 640.0f;
-        maxX = blocks[blocks.Length - 1].minX * 64.0f * 20.0f + 640.0f;
+        maxX = blocks[blocks.Length - 1].minX * Tile.TILE_SIZE * 20.0f + 640.0f;
 
         transform.SetParent(Camera.main.transform);
     }
