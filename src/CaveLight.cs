@@ -32,9 +32,10 @@ public class CaveLight : PostLoader {
 			fires.RemoveAll(fire => fire == null);
 		}
 
-		// Vertical range spans the first to the last block, each shifted by the same 352 units.
-		minY = blocks [0].minY + 352;
-		maxY = blocks [blocks.Length - 1].minY + 352;
+		// Vertical range spans the first to the last block, each shifted by the camera's MIN_Y, as
+		// CameraControl.SetMinY shifts a block's minY.
+		minY = blocks [0].minY + CameraControl.MIN_Y;
+		maxY = blocks [blocks.Length - 1].minY + CameraControl.MIN_Y;
 		playerY = PartyManager.GetCurrentChar ().transform.position.y;
 
 		float progress;
