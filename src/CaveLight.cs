@@ -28,9 +28,7 @@ public class CaveLight : PostLoader {
 	/// </summary>
 	public override void PostLoad(LoadedBlock[] blocks){
 
-		if (fires != null) {
-			fires.RemoveAll(fire => fire == null);
-		}
+		fires.RemoveAll(fire => fire == null);
 
 		// Vertical range spans the first to the last block, each shifted by the camera's MIN_Y, as
 		// CameraControl.SetMinY shifts a block's minY.
@@ -61,10 +59,6 @@ public class CaveLight : PostLoader {
 	}
 
 	public static void AddFire(FireLight fire){
-		if (fires == null) {
-			fires = new List<FireLight>();
-		}
-
 		fires.Add (fire);
 
 	}
