@@ -88,7 +88,7 @@ public class LightManager : MonoBehaviour {
 		if (!current.lightList.Contains (light)) {
 			current.lightList.Add (light);
 		}
-		// The warning is only logged after loading has finished, and the light is still added.
+		// The warning is only logged after loading has finished; the light is added either way.
 		if ( (current.lightList.Count > MAX_LIGHTS) && current.loaded ) {
 
 			int activeLights = current.lightList.Count;
